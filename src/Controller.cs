@@ -636,8 +636,6 @@ public class Controller : MonoBehaviour {
 			{
 			if(bEndlessMode == false)
 			{
-				// "00:00" is a custom numeric format, so the colon is literal. 75.3 s prints as
-				// "00:75", not as minutes and seconds.
 				fCurrentTime = Time.timeSinceLevelLoad;
 				
 				if(fCurrentTime > iTargetSeconds && bTimeDone == false)
@@ -647,10 +645,10 @@ public class Controller : MonoBehaviour {
 				
 				if(bTimeDone == false)
 				{
-					time.text = fCurrentTime.ToString("00:00") + " / " + iTargetSeconds.ToString("00:00");	
+					time.text = System.TimeSpan.FromSeconds(fCurrentTime).ToString("mm\\:ss") + " / " + System.TimeSpan.FromSeconds(iTargetSeconds).ToString("mm\\:ss");	
 				}else
 				{
-					time.text = fCurrentTime.ToString("00:00");	
+					time.text = System.TimeSpan.FromSeconds(fCurrentTime).ToString("mm\\:ss");	
 				}
 			}else
 			{
@@ -663,7 +661,7 @@ public class Controller : MonoBehaviour {
 					fCurrentTime = 0;
 					Death();
 				}
-				time.text = fCurrentTime.ToString("00:00");
+				time.text = System.TimeSpan.FromSeconds(fCurrentTime).ToString("mm\\:ss");
 			}
 			}
 
@@ -961,7 +959,7 @@ public class Controller : MonoBehaviour {
 				//save info
 				PlayerPrefs.SetInt(Application.loadedLevelName + "_star_steps",1);
 				
-			}else if(fCurrentTime <= iTargetSeconds)
+			}else if(fCurrentTime <= iTargetSeconds && PlayerPrefs.GetInt(Application.loadedLevelName + "_star_time") != 1)
 			{
 				
 				yield return new WaitForSeconds(0.25f);

@@ -15,13 +15,10 @@ public class RandomConstantForce : MonoBehaviour
 
     IEnumerator ForceInterval() 
 	{
-		// X and Z are scaled by the current direction, so repeated calls compound them; Y is fresh
-		// each time.
-		forceDirection = new Vector3(forceDirection.x * Random.Range(fRandMin, fRandMax), 
+		// X and Z are the set direction's scaled afresh each time; Y is fresh each time.
+		gameObject.GetComponent<ConstantForce>().force = new Vector3(forceDirection.x * Random.Range(fRandMin, fRandMax), 
 									 Random.Range(fRandMin, fRandMax), 
 									 forceDirection.z * Random.Range(fRandMin, fRandMax));
-        
-		gameObject.GetComponent<ConstantForce>().force = forceDirection;
 		
 		// A new force is chosen every 0.3 to 1.5 seconds, forever.
 		yield return new WaitForSeconds(Random.Range(0.3f, 1.5f));

@@ -19,8 +19,11 @@ public class ScaleObject : MonoBehaviour
 	
 	public float fRandomizeRange = 0.01f;
 	
+	private Vector3 origScale;
+	
 	void Start()
 	{
+		origScale = transform.localScale;
 		fOrigScaleRange = fScaleRange;
 		fOrigScaleSpeed = fScaleSpeed;
 		
@@ -72,11 +75,10 @@ public class ScaleObject : MonoBehaviour
 		// Paused frames skip scaling.
 		if(Time.timeScale > 0.0f)
 		{
-			// The offset is added to the current scale each frame, so the scale drifts by the sum
-			// of the offsets.
-			transform.localScale = new Vector3(transform.localScale.x + fScaleValue, 
-										  	   transform.localScale.y + fScaleValue, 
-										  	   transform.localScale.z + fScaleValue);
+			// The offset is added to the scale at Start, so the object pulses around its own size.
+			transform.localScale = new Vector3(origScale.x + fScaleValue, 
+										  	   origScale.y + fScaleValue, 
+										  	   origScale.z + fScaleValue);
 		}
     }
 }

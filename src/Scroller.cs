@@ -19,8 +19,8 @@ public class Scroller : MonoBehaviour
 		if(bGrabbed == false)
 		{
 			bGrabbed = true;
-			// Input.mousePosition is in pixels, but is passed here as viewport coordinates.
-			grabPos = Camera.main.ViewportToWorldPoint(Input.mousePosition);
+			// Input.mousePosition is in pixels; the grab point lies on this object's plane.
+			grabPos = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, Camera.main.WorldToViewportPoint(transform.position).z));
 		}
 	}
 	

@@ -49,6 +49,8 @@ public class Sway : MonoBehaviour
 	
 	void Update () 
 	{
+		float fPrevRotValue = fRotValue;
+		
 		if(bRotUp)
 		{
 			fRotValue += fRotSpeed *Time.deltaTime;
@@ -68,8 +70,8 @@ public class Sway : MonoBehaviour
 			bRotUp = true;
 		}
 		
-		// An exact float match to 0 is rare, so randomising seldom happens.
-		if(fRotValue == 0 && bRandomize == true)
+		// New values each time the sway passes its centre.
+		if((fPrevRotValue < 0) != (fRotValue < 0) && bRandomize == true)
 		{
 			RandomizeValues();
 		}
