@@ -3,13 +3,14 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
 {
 	public class Object
 	{
-		public string name = "";
+		public virtual string name { get; set; } = "";
 		internal bool destroyed;
 
 		public static bool operator ==(Object a, Object b) => (a is null || a.destroyed) ? (b is null || b.destroyed) : ReferenceEquals(a, b);
@@ -20,6 +21,7 @@ namespace UnityEngine
 
 		public static void Destroy(Object obj) => Engine.Destroy(obj, 0f);
 		public static void Destroy(Object obj, float t) => Engine.Destroy(obj, t);
+		public static T[] FindObjectsOfType<T>() where T : Component => Engine.Active().SelectMany(g => g.components).OfType<T>().ToArray();
 		public static void DontDestroyOnLoad(Object obj) => ((obj as Component)?.gameObject ?? (GameObject)obj).keep = true;
 
 		/// <summary>Copies the object (or a component's object) with its components, field values and children; references into the copy point to the copy.</summary>
@@ -127,6 +129,7 @@ namespace UnityEngine
 	public class Component : Object
 	{
 		public GameObject gameObject { get; internal set; }
+		public override string name { get => gameObject.name; set => gameObject.name = value; }
 		public bool enabled = true;
 		internal bool started;
 		public Transform transform => gameObject.transform;
