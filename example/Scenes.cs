@@ -54,10 +54,10 @@ public static class Scenes
 		// The player: feet carry the legs, legs and hand carry the pelvis, the torso's arm carries the hand.
 		GameObject pelvis = Body("pelvis", 0, 1.5f, 0, 0.5f);
 		pelvis.rigidbody.constraints = RigidbodyConstraints.FreezePositionX;
-		GameObject legL = Body("leg_l", 0, 0.75f, -0.5f, 0), legR = Body("leg_r", 0, 0.75f, 0.5f, 0);
+		GameObject legL = Body("leg_l", -0.15f, 0.75f, -0.5f, 0), legR = Body("leg_r", 0.15f, 0.75f, 0.5f, 0);
 		GameObject hand = Body("hand_r", 0, 2.3f, 0.4f, 0.3f);
-		c.foot_l = Foot("foot_l", -0.5f, legL);
-		c.foot_r = Foot("foot_r", 0.5f, legR);
+		c.foot_l = Foot("foot_l", -0.15f, -0.5f, legL);
+		c.foot_r = Foot("foot_r", 0.15f, 0.5f, legR);
 		c.hand_r = hand.transform;
 		c.pelvisConstraint = pelvis;
 		legL.AddComponent<SpringJoint>().connectedBody = pelvis.rigidbody;
@@ -167,7 +167,7 @@ public static class Scenes
 			c.iTargetSteps = 14;
 			c.iTargetSeconds = 30;
 			Ground(-6, 3);
-			Ground(9, 25);
+			Ground(8, 25);
 			GameObject hook = Obj("hook", 0, 3.6f, 2);
 			SphereCollider grip = hook.AddComponent<SphereCollider>();
 			grip.isTrigger = true;
@@ -177,6 +177,7 @@ public static class Scenes
 			Lift lift = hook.AddComponent<Lift>();
 			lift.bHook = true;
 			lift.bUpDirection = false;
+			lift.fStartDelay = 3;
 			lift.state1 = Shape("hook_start", 0, 3.6f, 2, 0, 0, 0).transform;
 			lift.state2 = Shape("hook_end", 0, 3.6f, 10, 0, 0, 0).transform;
 			Barrel(16);
@@ -225,9 +226,9 @@ public static class Scenes
 		return go;
 	}
 
-	static Transform Foot(string name, float z, GameObject leg)
+	static Transform Foot(string name, float x, float z, GameObject leg)
 	{
-		GameObject foot = Body(name, 0, 0, z, 0);
+		GameObject foot = Body(name, x, 0, z, 0);
 		foot.tag = "Player";
 		foot.rigidbody.isKinematic = true;
 		BoxCollider box = foot.AddComponent<BoxCollider>();
@@ -240,7 +241,7 @@ public static class Scenes
 	/// <summary>A screen button placed at a screen edge, with a touch collider on layer 9 tagged Left or Right.</summary>
 	static GameObject ScreenButton(string name, bool left, string tag)
 	{
-		GameObject button = Shape(name, 8, -0.5f, 7, 0, 0, 0);
+		GameObject button = Shape(name, 8, 0.5f, 7, 0, 0, 0);
 		TransformToEdgeOfScreen edge = button.AddComponent<TransformToEdgeOfScreen>();
 		edge.bAlignToLeft = left;
 		edge.fOffSet = 0.15f;

@@ -146,6 +146,19 @@ namespace UnityEngine
 						if ((b.constraints & RigidbodyConstraints.FreezePositionY) != 0) b.velocity.y = 0;
 						if ((b.constraints & RigidbodyConstraints.FreezePositionZ) != 0) b.velocity.z = 0;
 						b.transform.position += b.velocity * dt;
+						Collider own = go.GetComponent<Collider>();
+						if (own && !own.isTrigger && b.velocity.y < 0)
+						{
+							// A falling body comes to rest on top of a collider that has no Rigidbody.
+							foreach (Collider other in Colliders())
+							{
+								if (other.isTrigger || other.GetComponent<Rigidbody>() || !Touch(own, other)) continue;
+								own.Bounds(out Vector3 min, out _);
+								other.Bounds(out _, out Vector3 top);
+								b.transform.position += new Vector3(0, top.y - min.y, 0);
+								b.velocity.y = 0;
+							}
+						}
 					}
 					if (c is Joint j && !j.destroyed && j.connectedBody && !j.connectedBody.isKinematic)
 					{
@@ -164,10 +177,7 @@ namespace UnityEngine
 				{
 					Collider a = all[i], b = all[k];
 					if (!a.GetComponent<Rigidbody>() && !b.GetComponent<Rigidbody>()) continue;
-					a.Bounds(out Vector3 amin, out Vector3 amax);
-					b.Bounds(out Vector3 bmin, out Vector3 bmax);
-					const float e = 0.01f;
-					if (amin.x > bmax.x + e || bmin.x > amax.x + e || amin.y > bmax.y + e || bmin.y > amax.y + e || amin.z > bmax.z + e || bmin.z > amax.z + e) continue;
+					if (!Touch(a, b)) continue;
 					bool trigger = a.isTrigger || b.isTrigger;
 					now[(a, b)] = trigger;
 					if (contacts.ContainsKey((a, b))) continue;
@@ -191,6 +201,15 @@ namespace UnityEngine
 			}
 			contacts.Clear();
 			foreach (var pair in now) contacts[pair.Key] = pair.Value;
+		}
+
+		/// <summary>Overlapping, or within 0.01 of it.</summary>
+		static bool Touch(Collider a, Collider b)
+		{
+			a.Bounds(out Vector3 amin, out Vector3 amax);
+			b.Bounds(out Vector3 bmin, out Vector3 bmax);
+			const float e = 0.01f;
+			return !(amin.x > bmax.x + e || bmin.x > amax.x + e || amin.y > bmax.y + e || bmin.y > amax.y + e || amin.z > bmax.z + e || bmin.z > amax.z + e);
 		}
 
 		internal static void Reset() => contacts.Clear();
