@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): plain physics. Axis-aligned boxes, rays, overlap messages,
 // rigid bodies that fall and take forces, and joints that carry their connected body. No solver.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -132,7 +133,6 @@ namespace UnityEngine
 		/// <summary>One physics step: bodies move, joints carry, then overlap messages go out.</summary>
 		internal static void Step(float dt)
 		{
-			var carried = new Dictionary<Rigidbody, (Vector3 sum, int n)>();
 			foreach (GameObject go in Engine.Active())
 			{
 				foreach (Component c in go.components.ToArray())
@@ -160,14 +160,20 @@ namespace UnityEngine
 							}
 						}
 					}
-					if (c is Joint j && !j.destroyed && j.connectedBody && !j.connectedBody.isKinematic)
-					{
-						carried.TryGetValue(j.connectedBody, out var s);
-						carried[j.connectedBody] = (s.sum + j.transform.position + j.offset, s.n + 1);
-					}
 				}
 			}
-			foreach (var pair in carried) pair.Key.transform.position = pair.Value.sum / pair.Value.n;
+			// Two passes, so that a body carried by a carried body (foot, leg, pelvis) follows within the step.
+			for (int pass = 0; pass < 2; pass++)
+			{
+				var carried = new Dictionary<Rigidbody, (Vector3 sum, int n)>();
+				foreach (Joint j in Engine.Active().SelectMany(g => g.components).OfType<Joint>())
+				{
+					if (!j.connectedBody || j.connectedBody.isKinematic) continue;
+					carried.TryGetValue(j.connectedBody, out var s);
+					carried[j.connectedBody] = (s.sum + j.transform.position + j.offset, s.n + 1);
+				}
+				foreach (var pair in carried) pair.Key.transform.position = pair.Value.sum / pair.Value.n;
+			}
 
 			List<Collider> all = Colliders();
 			var now = new Dictionary<(Collider, Collider), bool>();
