@@ -128,7 +128,7 @@ public static class Scenes
 		{
 			c.iTargetSteps = 10;
 			c.iTargetSeconds = 20;
-			Ground(-6, 20);
+			Ground(-6, 32);
 			GameObject bubble = Hidden(Shape("bubble", 0, 3, 0, 0, 0, 0));
 			bubble.AddComponent<TutorialBubble>().targetOffset = new Vector3(0, 1, 0);
 			bubble.GetComponent<TutorialBubble>().textString = Text("bubble_text", 0, 0, 0.2f, bubble, "Hold A, then D, to walk");
@@ -146,6 +146,7 @@ public static class Scenes
 			balloon.AddComponent<ConstantForce>();
 			balloon.AddComponent<RandomConstantForce>().forceDirection = new Vector3(0.1f, 1, 0);
 			Shape("sign", -2, 1, 8, 0, 0, 0).AddComponent<MaterialFade>().bAutostart_FadeIn = true;
+			Barrel(30).collider.center = new Vector3(0, 0.5f, -23.5f);
 			MakeFlag(9);
 		}
 		else if (kind == 1)
@@ -158,8 +159,8 @@ public static class Scenes
 			pedestal.transform.rotation = Quaternion.Euler(new Vector3(270, 90, 0));
 			pedestal.AddComponent<Pedestal>();
 			MakeLift("lift_auto", -3, 0, 6, 3, true).fStartDelay = 1;
-			MakeLift("lift_gate", 0, 1, 8, 4, false);
-			Trigger("slippery", 11, 0.2f).AddComponent<SlipperyTrap>();
+			MakeLift("lift_gate", 0, 1, 3, 4, false);
+			Trigger("slippery", 7.5f, 0.2f).AddComponent<SlipperyTrap>();
 			MakeFlag(16);
 		}
 		else
@@ -167,7 +168,8 @@ public static class Scenes
 			c.iTargetSteps = 14;
 			c.iTargetSeconds = 30;
 			Ground(-6, 3);
-			Ground(8, 25);
+			Ground(8, 20);
+			Shape("curb", 0, 0.25f, 2.15f, 3, 0.5f, 0.3f);
 			GameObject hook = Obj("hook", 0, 3.6f, 2);
 			SphereCollider grip = hook.AddComponent<SphereCollider>();
 			grip.isTrigger = true;
@@ -180,8 +182,7 @@ public static class Scenes
 			lift.fStartDelay = 3;
 			lift.state1 = Shape("hook_start", 0, 3.6f, 2, 0, 0, 0).transform;
 			lift.state2 = Shape("hook_end", 0, 3.6f, 10, 0, 0, 0).transform;
-			Barrel(16);
-			MakeFlag(22);
+			MakeFlag(11);
 		}
 	}
 
@@ -309,7 +310,7 @@ public static class Scenes
 		return lift;
 	}
 
-	/// <summary>A lethal barrel that starts rolling when the player enters the trigger 3 units before it.</summary>
+	/// <summary>A lethal barrel that starts rolling when the player enters its trigger.</summary>
 	static GameObject Barrel(float z)
 	{
 		GameObject barrel = Shape("barrel", 0, 0.6f, z, 3, 3, 2);
