@@ -117,7 +117,7 @@ public static class Scenes
 			c.Pedestal.collider.center = new Vector3(1.5f, -0.5f, 1.5f);
 			c.Pedestal.AddComponent<Pedestal>();
 			c.Flag = Piece(MakeFlag(0));
-			c.Flag.collider.center = new Vector3(3.5f, 0, -2);
+			c.Flag.collider.center = new Vector3(3.5f, 0, -6.8f);
 			c.Barrel = Piece(Barrel(0));
 			c.Sandbag = Piece(Shape("sandbag", 0, 0, 0, 1, 1, 1));
 			c.Sandbag.AddComponent<Rigidbody>();
