@@ -21,7 +21,7 @@ public abstract class Game
 		Input.held.Clear();
 		Input.mouseHeld = false;
 		Input.touches.Clear();
-		Screen.width = 800;
+		Screen.SetResolution(800, 600, false);
 		Program.Start(scene);
 		Engine.Step();
 	}

@@ -209,12 +209,12 @@ namespace UnityEngine
 			foreach (var pair in now) contacts[pair.Key] = pair.Value;
 		}
 
-		/// <summary>Overlapping, or within 0.01 of it.</summary>
+		/// <summary>Overlapping, or within the contact offset of 0.02.</summary>
 		static bool Touch(Collider a, Collider b)
 		{
 			a.Bounds(out Vector3 amin, out Vector3 amax);
 			b.Bounds(out Vector3 bmin, out Vector3 bmax);
-			const float e = 0.01f;
+			const float e = 0.02f;
 			return !(amin.x > bmax.x + e || bmin.x > amax.x + e || amin.y > bmax.y + e || bmin.y > amax.y + e || amin.z > bmax.z + e || bmin.z > amax.z + e);
 		}
 
