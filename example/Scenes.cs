@@ -33,9 +33,9 @@ public static class Scenes
 			LevelBox box = tile.AddComponent<LevelBox>();
 			box.levelToLoad = "1-" + i;
 			box.levelNo = Text("number", 0.2f, 0, 0, tile);
-			box.star1 = Shape("star1", 0.2f, -0.8f, -0.6f, 0, 0, 0, tile);
-			box.star2 = Shape("star2", 0.2f, -0.8f, 0, 0, 0, 0, tile);
-			box.star3 = Shape("star3", 0.2f, -0.8f, 0.6f, 0, 0, 0, tile);
+			box.star1 = Text("star1", 0.2f, -0.8f, -0.6f, tile, "*").gameObject;
+			box.star2 = Text("star2", 0.2f, -0.8f, 0, tile, "*").gameObject;
+			box.star3 = Text("star3", 0.2f, -0.8f, 0.6f, tile, "*").gameObject;
 			tile.AddComponent<ScaleObject>();
 		}
 		Text("medals", 1, 6, 7).gameObject.AddComponent<Medals>();
