@@ -64,7 +64,8 @@ namespace UnityEngine
 		public Vector3 force;
 	}
 
-	/// <summary>Carries its connected body (unless that is kinematic), keeping the offset it had when connected.</summary>
+	/// <summary>Carries its connected body (unless that is kinematic), keeping the offset it had when connected; a body
+	/// that several joints carry takes the mean of their places.</summary>
 	public class Joint : Component
 	{
 		Rigidbody body;
