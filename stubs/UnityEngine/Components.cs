@@ -49,7 +49,7 @@ namespace UnityEngine
 		public bool isPlaying => clip != null && Time.time - playedAt < clip.length;
 	}
 
-	public enum LightShadows { None, Hard, Soft }
+	public enum LightShadows { None, Hard }
 
 	public class Light : Behaviour
 	{
