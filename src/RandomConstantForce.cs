@@ -15,7 +15,7 @@ public class RandomConstantForce : MonoBehaviour
 
     IEnumerator ForceInterval() 
 	{
-		// X and Z are the set direction's scaled afresh each time; Y is fresh each time.
+		// X and Z follow the set direction, scaled afresh each time; Y is fresh each time.
 		gameObject.GetComponent<ConstantForce>().force = new Vector3(forceDirection.x * Random.Range(fRandMin, fRandMax), 
 									 Random.Range(fRandMin, fRandMax), 
 									 forceDirection.z * Random.Range(fRandMin, fRandMax));
