@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): renderers, materials, text, audio, lights, cameras.
 // Nothing is drawn or heard; each keeps the state the scripts set and read.
 using System;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -73,7 +74,7 @@ namespace UnityEngine
 	{
 		public float fieldOfView = 60;
 
-		public static Camera main => Engine.Active().Find(g => g.tag == "MainCamera" && g.GetComponent<Camera>() && g.GetComponent<Camera>().enabled)?.GetComponent<Camera>();
+		public static Camera main => FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.tag == "MainCamera");
 
 		float Tan => (float)Math.Tan(fieldOfView * Math.PI / 360.0);
 		float Aspect => (float)Screen.width / Screen.height;

@@ -122,52 +122,39 @@ namespace UnityEngine
 			return near <= far;
 		}
 
-		static List<Collider> Colliders()
-		{
-			var list = new List<Collider>();
-			foreach (GameObject go in Engine.Active())
-				foreach (Component c in go.components)
-					if (c is Collider col && col.enabled && !col.destroyed) list.Add(col);
-			return list;
-		}
+		static List<Collider> Colliders() => Object.FindObjectsOfType<Collider>().Where(c => c.enabled).ToList();
 
 		/// <summary>One physics step: bodies move, joints carry, then overlap messages go out.</summary>
 		internal static void Step(float dt)
 		{
-			foreach (GameObject go in Engine.Active())
+			List<Collider> all = Colliders();
+			foreach (Rigidbody b in Object.FindObjectsOfType<Rigidbody>())
 			{
-				foreach (Component c in go.components.ToArray())
+				if (b.isKinematic) continue;
+				if (b.useGravity) b.velocity += new Vector3(0, -9.81f, 0) * dt;
+				ConstantForce cf = b.GetComponent<ConstantForce>();
+				if (cf) b.velocity += cf.force * (dt / b.mass);
+				if ((b.constraints & RigidbodyConstraints.FreezePositionX) != 0) b.velocity.x = 0;
+				if ((b.constraints & RigidbodyConstraints.FreezePositionY) != 0) b.velocity.y = 0;
+				if ((b.constraints & RigidbodyConstraints.FreezePositionZ) != 0) b.velocity.z = 0;
+				b.transform.position += b.velocity * dt;
+				Collider own = b.GetComponent<Collider>();
+				if (!own || own.isTrigger || b.velocity.y >= 0) continue;
+				// A falling body comes to rest on top of a collider that has no Rigidbody.
+				foreach (Collider other in all)
 				{
-					if (c is Rigidbody b && !b.isKinematic)
-					{
-						if (b.useGravity) b.velocity += new Vector3(0, -9.81f, 0) * dt;
-						ConstantForce cf = go.GetComponent<ConstantForce>();
-						if (cf) b.velocity += cf.force * (dt / b.mass);
-						if ((b.constraints & RigidbodyConstraints.FreezePositionX) != 0) b.velocity.x = 0;
-						if ((b.constraints & RigidbodyConstraints.FreezePositionY) != 0) b.velocity.y = 0;
-						if ((b.constraints & RigidbodyConstraints.FreezePositionZ) != 0) b.velocity.z = 0;
-						b.transform.position += b.velocity * dt;
-						Collider own = go.GetComponent<Collider>();
-						if (own && !own.isTrigger && b.velocity.y < 0)
-						{
-							// A falling body comes to rest on top of a collider that has no Rigidbody.
-							foreach (Collider other in Colliders())
-							{
-								if (other.isTrigger || other.GetComponent<Rigidbody>() || !Touch(own, other)) continue;
-								own.Bounds(out Vector3 min, out _);
-								other.Bounds(out _, out Vector3 top);
-								b.transform.position += new Vector3(0, top.y - min.y, 0);
-								b.velocity.y = 0;
-							}
-						}
-					}
+					if (other.isTrigger || other.GetComponent<Rigidbody>() || !Touch(own, other)) continue;
+					own.Bounds(out Vector3 min, out _);
+					other.Bounds(out _, out Vector3 top);
+					b.transform.position += new Vector3(0, top.y - min.y, 0);
+					b.velocity.y = 0;
 				}
 			}
 			// Two passes, so that a body carried by a carried body (foot, leg, pelvis) follows within the step.
 			for (int pass = 0; pass < 2; pass++)
 			{
 				var carried = new Dictionary<Rigidbody, (Vector3 sum, int n)>();
-				foreach (Joint j in Engine.Active().SelectMany(g => g.components).OfType<Joint>())
+				foreach (Joint j in Object.FindObjectsOfType<Joint>())
 				{
 					if (!j.connectedBody || j.connectedBody.isKinematic) continue;
 					carried.TryGetValue(j.connectedBody, out var s);
@@ -176,7 +163,6 @@ namespace UnityEngine
 				foreach (var pair in carried) pair.Key.transform.position = pair.Value.sum / pair.Value.n;
 			}
 
-			List<Collider> all = Colliders();
 			var now = new Dictionary<(Collider, Collider), bool>();
 			for (int i = 0; i < all.Count; i++)
 			{

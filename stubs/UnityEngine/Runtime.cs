@@ -227,7 +227,7 @@ namespace UnityEngine
 			}
 		}
 
-		static List<Behaviour> Behaviours() => Active().SelectMany(g => g.components).OfType<Behaviour>().Where(b => b.enabled).ToList();
+		static List<Behaviour> Behaviours() => Object.FindObjectsOfType<Behaviour>().Where(b => b.enabled).ToList();
 
 		internal static void Destroy(Object obj, float t)
 		{
