@@ -94,8 +94,9 @@ public static class Scenes
 		Hidden(c.fail);
 		c.fail_buttons = Hidden(Shape("fail_buttons", 8, 1, 7, 0, 0, 0));
 		Obj("button_pause_pause", 8, 6, 7);
-		Shape("hand_area", 1, 3, 7, 0.02f, 14, 40).tag = "Hand";
-		GameObject.Find("hand_area").layer = 9;
+		GameObject handArea = Shape("hand_area", 1, 3, 7, 0.02f, 14, 40);
+		handArea.tag = "Hand";
+		handArea.layer = 9;
 
 		c.audio_footstep = Sound("footstep", 0.2f);
 		c.audio_footraise = Sound("footraise", 0.2f);
