@@ -146,12 +146,16 @@ namespace UnityEngine
 
 		internal static List<GameObject> Active() => objects.FindAll(g => !g.destroyed && g.activeInHierarchy);
 
-		/// <summary>Takes an object out of the running scene and keeps it inactive, to be instantiated.</summary>
+		/// <summary>Takes an object out of the running scene and keeps it inactive, to be instantiated; its children keep their own active state.</summary>
 		public static GameObject Prefab(GameObject go)
 		{
 			go.activeSelf = false;
 			objects.Remove(go);
-			foreach (Transform child in go.transform.children) Prefab(child.gameObject).activeSelf = true;
+			foreach (Transform child in go.transform.children)
+			{
+				bool active = child.gameObject.activeSelf;
+				Prefab(child.gameObject).activeSelf = active;
+			}
 			return go;
 		}
 
