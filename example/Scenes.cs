@@ -111,6 +111,7 @@ public static class Scenes
 		{
 			c.bEndlessMode = true;
 			c.iTargetSeconds = 30;
+			c.fLoopDistance = 40;
 			Ground(-6, 15);
 			c.Tile = Piece(Shape("tile", 0, 0, 0, 6, 1, 10));
 			c.Tile.collider.center = new Vector3(2.533f, -0.5f, 5);
@@ -118,7 +119,8 @@ public static class Scenes
 			c.Pedestal.collider.center = new Vector3(1.5f, -0.5f, 1.5f);
 			c.Pedestal.AddComponent<Pedestal>();
 			c.Flag = Piece(MakeFlag(0));
-			c.Flag.collider.center = new Vector3(3.5f, 0, -6.8f);
+			// Generate_Level places flags at x = -3.5: the trigger lies on the player's path, at the flag's own z.
+			c.Flag.collider.center = new Vector3(3.5f, 0, 0);
 			c.Barrel = Piece(Barrel(0));
 			c.Sandbag = Piece(Shape("sandbag", 0, 0, 0, 1, 1, 1));
 			c.Sandbag.AddComponent<Rigidbody>();

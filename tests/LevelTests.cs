@@ -62,21 +62,32 @@ public class LevelTests : Game
 	[Fact]
 	public void Endless_BuildsTerrainAhead_FlagsAddThirtySeconds_AndTheBodyLoopsBack()
 	{
-		Random.seed = 2;
+		Random.seed = 0;
 		Load("Endless");
 		GameObject[] pieces = GameObject.FindGameObjectsWithTag("EndlessPiece");
-		Assert.Single(pieces, p => p.GetComponent<Flag>());
 		Assert.Equal(5, pieces.Count(p => p.GetComponent<LethalObject>()));
 		Assert.Equal(12, pieces.Count(p => p.name.StartsWith("tile") || p.GetComponent<Pedestal>()));
 		Assert.All(pieces.Where(p => p.name.StartsWith("tile")), p => Assert.True(p.transform.position.z >= 15));
-		Walk(4);
-		Play("wait 0.5");
-		Assert.Equal(60, Player.iTargetSeconds);
-		Assert.True(pieces.Single(p => p.GetComponent<Flag>()).GetComponent<Flag>().secondsAddText.gameObject.activeSelf);
-		Walk(2);
+		Flag flag = pieces.Single(p => p.GetComponent<Flag>()).GetComponent<Flag>();
+		Assert.False(flag.secondsAddText.gameObject.activeSelf);
+		// The example's walk, up to the loop: what lies ahead after it depends on the music's draws.
+		float z = 0, plusAt = 0, goneAt = 0, farthest = 0;
+		foreach (string line in System.IO.File.ReadLines("walk-endless.txt").TakeWhile(_ => z > farthest - 30))
+		{
+			Play(line);
+			z = At("pelvis").z;
+			if (plusAt == 0 && Player.iTargetSeconds == 60) plusAt = z;
+			if (plusAt != 0 && flag) Assert.True(flag.secondsAddText.gameObject.activeSelf);
+			if (goneAt == 0 && !flag) goneAt = z;
+			farthest = System.Math.Max(farthest, z);
+		}
+		Assert.InRange(plusAt, 13, 15);
+		Assert.InRange(goneAt, 25, 27);
+		Assert.InRange(farthest, 39, Player.fLoopDistance);
+		Assert.True(z < 5);
 		Assert.False(Player.bDead);
-		Assert.True(At("pelvis").z < Player.fLoopDistance / 2);
 		Assert.All(pieces, p => Assert.True(p == null));
+		Assert.Single(GameObject.FindGameObjectsWithTag("EndlessPiece"), p => p.GetComponent<Flag>());
 	}
 
 	[Fact]
