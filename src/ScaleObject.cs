@@ -19,11 +19,10 @@ public class ScaleObject : MonoBehaviour
 	
 	public float fRandomizeRange = 0.01f;
 	
-	private Vector3 origScale;
+	private float fLastScaleValue;
 	
 	void Start()
 	{
-		origScale = transform.localScale;
 		fOrigScaleRange = fScaleRange;
 		fOrigScaleSpeed = fScaleSpeed;
 		
@@ -75,10 +74,12 @@ public class ScaleObject : MonoBehaviour
 		// Paused frames skip scaling.
 		if(Time.timeScale > 0.0f)
 		{
-			// The offset is added to the scale at Start, so the object pulses around its own size.
-			transform.localScale = new Vector3(origScale.x + fScaleValue, 
-										  	   origScale.y + fScaleValue, 
-										  	   origScale.z + fScaleValue);
+			// Only the offset's change since the last frame is added, so the object pulses around its
+			// own size and keeps a scale that another script sets.
+			transform.localScale = new Vector3(transform.localScale.x + fScaleValue - fLastScaleValue, 
+										  	   transform.localScale.y + fScaleValue - fLastScaleValue, 
+										  	   transform.localScale.z + fScaleValue - fLastScaleValue);
+			fLastScaleValue = fScaleValue;
 		}
     }
 }

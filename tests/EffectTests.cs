@@ -47,7 +47,7 @@ public class EffectTests : Game
 	{
 		Load("LevelSelect");
 		Transform tile = Find("1-1").transform;
-		for (int i = 0; i < 600; i++, Engine.Step()) Assert.InRange(tile.localScale.x, 0.98f, 1.02f);
+		for (int i = 0; i < 3600; i++, Engine.Step()) Assert.InRange(tile.localScale.x, 0.98f, 1.02f);
 	}
 
 	[Fact]

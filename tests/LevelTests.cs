@@ -116,7 +116,11 @@ public class LevelTests : Game
 		Assert.Equal(0.6f, Find("1-3").renderer.material.color.a);
 		Play("mouse 589 347 0.1", "wait 1.5");
 		Assert.Equal("LevelSelect", Application.loadedLevelName);
-		Play("mouse 400 347 0.1");
+		Transform tile = Find("1-2").transform;
+		Play("mouse 400 347");
+		Assert.InRange(tile.localScale.x, 0.88f, 0.92f);
+		Play("wait 0.1");
+		Assert.InRange(tile.localScale.x, 0.98f, 1.02f);
 		Assert.True(At("curtain").y < 11);
 		Play("wait 1.5");
 		Assert.Equal("ACT 1-2", Application.loadedLevelName);
