@@ -461,7 +461,7 @@ public class Controller : MonoBehaviour {
 				{
 					bHandInUse = false;
 					
-					if(hangingTarget)
+					if(hangingTarget && bHooked)
 					{
 						hangingTarget.gameObject.audio.Play();
 					}

@@ -22,6 +22,7 @@ public class MusicPlayer : MonoBehaviour
 		
 			DontDestroyOnLoad(this);
 			
+			fVolMultiplier = PlayerPrefs.GetFloat("music_volume", fVolMultiplier);
 			audio.volume = 0.8f * fVolMultiplier;
 		}
 		else

@@ -37,6 +37,12 @@ public class SceneTests : Game
 			Assert.Equal(volume, PlayerPrefs.GetFloat("music_volume"));
 			Assert.Equal(0.8f * volume, music.audio.volume, 4);
 		}
+		music.ToggleVolume();
+		Object.Destroy(music.gameObject);
+		Engine.Step();
+		MusicPlayer.bInst = false;
+		Reload("LevelSelect");
+		Assert.Equal(0.2f, Assert.Single(Object.FindObjectsOfType<MusicPlayer>()).audio.volume, 4);
 		PlayerPrefs.SetInt("music_enabled", 1);
 		Reload("LevelSelect");
 		Assert.False(MusicPlayer.bEnabled);

@@ -74,7 +74,7 @@ namespace UnityEngine
 		}
 
 		public static int GetInt(string key) => (int)GetFloat(key);
-		public static float GetFloat(string key) => values.TryGetValue(key, out string v) ? float.Parse(v, CultureInfo.InvariantCulture) : 0;
+		public static float GetFloat(string key, float defaultValue = 0) => values.TryGetValue(key, out string v) ? float.Parse(v, CultureInfo.InvariantCulture) : defaultValue;
 		public static void SetInt(string key, int value) => Set(key, value.ToString(CultureInfo.InvariantCulture));
 		public static void SetFloat(string key, float value) => Set(key, value.ToString(CultureInfo.InvariantCulture));
 
