@@ -19,8 +19,8 @@ public class Flag : MonoBehaviour
 	public static string levelToLoad = "ACT 1-1";
 	private string sNextLevel = string.Empty;
 	
-	private string iAct;
-	private string iScene;
+	private string sAct;
+	private string sScene;
 	
 	public bool bEndlessMode = false;
 	
@@ -32,10 +32,10 @@ public class Flag : MonoBehaviour
 		
 		if(bEndlessMode == false)
 		{
-			GetdigitFromString(Application.loadedLevelName);
+			GetDigitsFromString(Application.loadedLevelName);
 			// Expects a scene name with at least two digits, such as "ACT 1-5"; fewer digits leave
-			// iScene null and Parse throws.
-			int iLevel = int.Parse(iScene);
+			// sScene null and Parse throws.
+			int iLevel = int.Parse(sScene);
 			
 			// Scene 20 is the last of an act, so it returns to level select instead.
 			if(iLevel == 20)
@@ -44,11 +44,11 @@ public class Flag : MonoBehaviour
 			}
 			else
 			{
-				levelToLoad = "ACT " + iAct+ "-" + (iLevel+1);
+				levelToLoad = "ACT " + sAct+ "-" + (iLevel+1);
 			}
 			
 			// Unlock key suffix, like "1-6", matches the levelToLoad strings read by LevelBox.
-			sNextLevel = iAct+ "-" + (iLevel+1);
+			sNextLevel = sAct+ "-" + (iLevel+1);
 		}
 		else
 		{
@@ -60,26 +60,21 @@ public class Flag : MonoBehaviour
 	/// First digit found becomes the act, every later digit is appended to the scene; "ACT 1-12"
 	/// gives act "1", scene "12".
 	/// </summary>
-	void GetdigitFromString(string str)    
+	void GetDigitsFromString(string str)    
 	{
 		int iNum = 0;
 		
-		char a = '0';
-		char b = '9';
-		
-		char[] characters = str.ToCharArray();
-		
-		foreach(char c in characters)
+		foreach(char c in str)
 		{
-			if(c >= a && c <= b)
+			if(c >= '0' && c <= '9')
 			{
 				if(iNum == 0)
 				{
-					iAct = c.ToString();
+					sAct = c.ToString();
 				}
 				else
 				{
-					iScene += c.ToString();
+					sScene += c.ToString();
 				}
 				
 				iNum++;
