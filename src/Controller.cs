@@ -425,7 +425,7 @@ public class Controller : MonoBehaviour {
 				// Only colliders on layer 9 can be grabbed.
 				int layerMask = 1 << 9;
 	
-				Ray mousePos = Camera.main.camera.ScreenPointToRay(Input.mousePosition);
+				Ray mousePos = Camera.main.ScreenPointToRay(Input.mousePosition);
 				RaycastHit hit;
 				
 					if(Physics.Raycast(mousePos, out hit, Mathf.Infinity, layerMask))

@@ -14,7 +14,7 @@ public class TouchControl : MonoBehaviour {
 			int touchCount=Input.touchCount;
 			for(int i=0;i<touchCount;i++){
 				int gcMask =(1<<9); //ground layer bit-mask.
-				Ray ray = Camera.main.camera.ScreenPointToRay (Input.GetTouch(i).position);
+				Ray ray = Camera.main.ScreenPointToRay (Input.GetTouch(i).position);
 				RaycastHit hit;
 				// Only ground colliders on layer 9 with a tag count; untagged ground is ignored.
 				if(Physics.Raycast (ray, out hit, Mathf.Infinity, gcMask)  && hit.collider.tag!="Untagged"){

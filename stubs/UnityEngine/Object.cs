@@ -140,7 +140,6 @@ namespace UnityEngine
 		public AudioSource audio => GetComponent<AudioSource>();
 		public Collider collider => GetComponent<Collider>();
 		public Animation animation => GetComponent<Animation>();
-		public Camera camera => GetComponent<Camera>();
 	}
 
 	public class Behaviour : Component { }
