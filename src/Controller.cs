@@ -728,31 +728,30 @@ public class Controller : MonoBehaviour {
 	/// </summary>
 	void Generate_Level() {
 		
-		Quaternion quaterOne;
-		quaterOne = new Quaternion();		
+		Quaternion pieceRotation = new Quaternion();
 		
 		float fTileSpawnDist = 15f;
 		float fTileHeight = 0f;
 		
 		//delete all tiles
 		GameObject[] tile_All = GameObject.FindGameObjectsWithTag("EndlessPiece");
-		foreach(GameObject Tile in tile_All)
+		foreach(GameObject tile in tile_All)
 		{
-			Destroy(Tile);
+			Destroy(tile);
 		}
 		
 		
-		quaterOne.eulerAngles = new Vector3(270f,90f,0);
+		pieceRotation.eulerAngles = new Vector3(270f,90f,0);
 		
 		fRandomEvent = fRandomEventDistance;
 		
-		GameObject FlagStart = Instantiate(Flag,new Vector3(-3.5f,0,14f),quaterOne) as GameObject;
+		GameObject FlagStart = Instantiate(Flag,new Vector3(-3.5f,0,14f),pieceRotation) as GameObject;
 		FlagStart.GetComponent<Flag>().bEndlessMode = true;
 	
 		float fSandBagDist = Random.Range(5f, 20f);
 		
 		for(int y = 0; y < 5; y++){
-		Instantiate(Sandbag, new Vector3(0, 17, fSandBagDist), quaterOne);
+		Instantiate(Sandbag, new Vector3(0, 17, fSandBagDist), pieceRotation);
 		fSandBagDist += Random.Range(20f, 30f);
 		
 		}
@@ -784,9 +783,9 @@ public class Controller : MonoBehaviour {
 			
 			
 			if(bPedestal){
-				Instantiate(Pedestal,new Vector3(-1.5f,fTileHeight,fTileSpawnDist),quaterOne);
+				Instantiate(Pedestal,new Vector3(-1.5f,fTileHeight,fTileSpawnDist),pieceRotation);
 			}else{
-				Instantiate(Tile,new Vector3(-2.533213f,fTileHeight,fTileSpawnDist),quaterOne);
+				Instantiate(Tile,new Vector3(-2.533213f,fTileHeight,fTileSpawnDist),pieceRotation);
 			}
 						
 			

@@ -31,8 +31,7 @@ public class MaterialFade : MonoBehaviour
 		
 		gameObject.renderer.enabled = true;
 		
-		alphaChange = sourceCol;
-		alphaChange = new Color(alphaChange.r, alphaChange.g, alphaChange.b, 0.0f);
+		alphaChange = new Color(sourceCol.r, sourceCol.g, sourceCol.b, 0.0f);
 		
 		renderer.material.SetColor(colProperty, alphaChange);
 		fAlphaVal = 0.0f;
@@ -48,8 +47,7 @@ public class MaterialFade : MonoBehaviour
 		
 		gameObject.renderer.enabled = true;
 		
-		alphaChange = sourceCol;
-		alphaChange = new Color(alphaChange.r, alphaChange.g, alphaChange.b, 1.0f);
+		alphaChange = new Color(sourceCol.r, sourceCol.g, sourceCol.b, 1.0f);
 		
 		renderer.material.SetColor(colProperty, alphaChange);
 		fAlphaVal = 1.0f;
