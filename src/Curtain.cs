@@ -11,7 +11,7 @@ public class Curtain : MonoBehaviour
 	private bool bPullUp = false;
 	private bool bPullDown = false;
 	
-	private float fPullSpeed = 5.0f;
+	private float fPullSpeed = fPullForce;
 	/// <summary>
 	/// Added to the speed every second while pulling, so after 1 second the curtain moves at 20
 	/// units per second.
