@@ -70,7 +70,7 @@ namespace UnityEngine
 			file = path;
 			values.Clear();
 			if (path != null && File.Exists(path))
-				foreach (string line in File.ReadAllLines(path)) values[line.Split('\t')[0]] = line.Split('\t')[1];
+				foreach (string[] pair in File.ReadAllLines(path).Select(line => line.Split('\t'))) values[pair[0]] = pair[1];
 		}
 
 		public static int GetInt(string key) => (int)GetFloat(key);
@@ -81,12 +81,17 @@ namespace UnityEngine
 		public static void DeleteAll()
 		{
 			values.Clear();
-			Set(null, null);
+			Save();
 		}
 
 		static void Set(string key, string value)
 		{
-			if (key != null) values[key] = value;
+			values[key] = value;
+			Save();
+		}
+
+		static void Save()
+		{
 			if (file != null) File.WriteAllLines(file, values.Select(p => p.Key + "\t" + p.Value));
 		}
 	}
